@@ -338,9 +338,9 @@ namespace APPBASE.Model
                 try
                 {
                     strSQL = strSQL + "select RUID ";
-                    strSQL = strSQL + "FROM  ";
+                    strSQL = strSQL + "FROM HCIS01RESOURCE ";
                     strSQL = strSQL + "where ";
-                    strSQL = strSQL + "FIELD_NAME = @Param1";
+                    strSQL = strSQL + "RES_ID = @Param1";
 
                     MySqlCommand.Connection = MyConnection.DBConn;
                     MySqlCommand.CommandText = strSQL;
