@@ -229,6 +229,11 @@ namespace APPBASE
                 doFillFormDataWithHCISRes01(loFormData, loDS);
             return loFormData;
         }
+        [WebMethod(EnableSession = true)]
+        public modHCISRes.HCISResSearchDS.RECData[] doSearchData(String psKeyword)
+        {
+            return new modHCISRes.HCISResSearchDS(psKeyword).TBLData;
+        }
         private void doFillFormDataWithHCISRes01(recFormDataInfo poFormData, modHCISRes.HCISResDS poDS)
         {
             if (poDS.TBLData.Length > 0)

@@ -164,12 +164,12 @@ namespace APPBASE.Model
 
                     for (int i = 0; i < TBLData.Length; i++)
                     {
-                        // Every row is first marked as successful with the standard success
+                        // Every row is first marked as successful with the caller's success
                         // message. The procedure's outputs replace these values only on failure,
                         // as handled below.
                         TBLData[i].IS_VALID = clsGeneral.FlagInfo.getFlagValid();
                         TBLData[i].RSLT_NO = "";
-                        TBLData[i].RSLT_MSG = clsMessages.msgCRUD.msgCRUD_New_Success();
+                        TBLData[i].RSLT_MSG = psCRUDMsgSuccess;
 
                         // The same SqlCommand is reused for every row, so the parameters must be
                         // cleared first. Without this, the second row would add duplicate
@@ -314,7 +314,7 @@ namespace APPBASE.Model
 
                 try
                 {
-                    doCRUDRun("PKG01_HCIS01RESOURCE_P_DEL", clsMessages.msgCRUD.numCRUD_Del_Success(), clsGeneral.TypeInfo.getTypeCRUDNew());
+                    doCRUDRun("PKG01_HCIS01RESOURCE_P_DEL", clsMessages.msgCRUD.msgCRUD_Del_Success(), clsGeneral.TypeInfo.getTypeCRUDNew());
                 }
                 catch (Exception ex)
                 {
