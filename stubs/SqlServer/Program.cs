@@ -75,7 +75,7 @@ class TdsSession
                 Flush();
             }
         }
-        catch (Exception ex) when (ex is IOException || ex is InvalidDataException || ex is SocketException)
+        catch (Exception ex)
         {
             Console.Error.WriteLine(ex.Message);
         }
@@ -366,7 +366,7 @@ class TdsSession
                 Done(doneToken, 0x10 | (more || inProc ? 0x01 : 0), doneCommand, Math.Max(rows, 0));
             } while (more);
         }
-        catch (Exception ex) when (ex is NpgsqlException || ex is InvalidOperationException)
+        catch (Exception ex)
         {
             Error(50000, 16, ex.Message);
             Done(doneToken, 0x02 | (inProc ? 0x01 : 0), 0, 0);
@@ -413,17 +413,7 @@ class TdsSession
             W(0xD1);
             for (int i = 0; i < count; i++)
             {
-                object value = reader.IsDBNull(i) ? null : reader.GetValue(i);
-                if (types[i] == TypeInt && value != null)
-                {
-                    bool wide = reader.GetFieldType(i) == typeof(long);
-                    W((byte)(wide ? 8 : 4));
-                    W(wide ? BitConverter.GetBytes(Convert.ToInt64(value)) : BitConverter.GetBytes(Convert.ToInt32(value)));
-                }
-                else
-                {
-                    WValue(types[i], value);
-                }
+                WValue(types[i], reader.IsDBNull(i) ? null : reader.GetValue(i));
             }
             rows++;
         }
@@ -435,6 +425,7 @@ class TdsSession
         if (type == TypeInt)
         {
             if (value == null) { W(0); return; }
+            if (value is long wide) { W(8); W(BitConverter.GetBytes(wide)); return; }
             W(4);
             W32(Convert.ToInt32(value));
         }
@@ -474,7 +465,7 @@ class TdsSession
                 }
             }
         }
-        catch (Exception ex) when (ex is NpgsqlException || ex is InvalidOperationException)
+        catch (Exception ex)
         {
             Error(50000, 16, ex.Message);
             Done(TokenDoneProc, 0x02, 0, 0);
