@@ -158,11 +158,13 @@ namespace APPBASE
             loFormData.RSLT_NO = clsMessages.msgCRUD.numCRUD_New_Sucess();
             loFormData.RSLT_MSG = clsMessages.msgCRUD.msgCRUD_New_Success();
 
-                modHCISRes.HCISResCRUD loDS_CRUD = new modHCISRes.HCISResCRUD();
+            using (modHCISRes.HCISResCRUD loDS_CRUD = new modHCISRes.HCISResCRUD())
+            {
                 doFillDataHCISRes01(lsWhereDataState, loDS_CRUD, voFormData);
                 loDS_CRUD.doCRUDNew();
                 loFormData.RSLT_MSG = loDS_CRUD.TBLData[0].RSLT_MSG;
                 loFormData.IS_VALID = loDS_CRUD.TBLData[0].IS_VALID;
+            }
 
             return loFormData;
         }
@@ -184,10 +186,13 @@ namespace APPBASE
             loFormData.RSLT_NO = clsMessages.msgCRUD.numCRUD_Upd_Success();
             loFormData.RSLT_MSG = clsMessages.msgCRUD.msgCRUD_Upd_Success();
 
-                modHCISRes.HCISResCRUD loDS_CRUD = new modHCISRes.HCISResCRUD();
+            using (modHCISRes.HCISResCRUD loDS_CRUD = new modHCISRes.HCISResCRUD())
+            {
                 doFillDataHCISRes01(lsWhereDataState, loDS_CRUD, voFormData);
                 loDS_CRUD.doCRUDUpd();
                 loFormData.RSLT_MSG = loDS_CRUD.TBLData[0].RSLT_MSG;
+                loFormData.IS_VALID = loDS_CRUD.TBLData[0].IS_VALID;
+            }
             return loFormData;
         }
 
@@ -208,9 +213,13 @@ namespace APPBASE
             loFormData.RSLT_NO = clsMessages.msgCRUD.numCRUD_Del_Success();
             loFormData.RSLT_MSG = clsMessages.msgCRUD.msgCRUD_Del_Success();
 
-            modHCISRes.HCISResCRUD loDS_CRUD = new modHCISRes.HCISResCRUD();
-            doFillDataHCISRes01(lsWhereDataState, loDS_CRUD, voFormData);
-            loDS_CRUD.doCRUDDel();
+            using (modHCISRes.HCISResCRUD loDS_CRUD = new modHCISRes.HCISResCRUD())
+            {
+                doFillDataHCISRes01(lsWhereDataState, loDS_CRUD, voFormData);
+                loDS_CRUD.doCRUDDel();
+                loFormData.RSLT_MSG = loDS_CRUD.TBLData[0].RSLT_MSG;
+                loFormData.IS_VALID = loDS_CRUD.TBLData[0].IS_VALID;
+            }
             return loFormData;
         }
         //*******************************
@@ -225,14 +234,25 @@ namespace APPBASE
             loFormData.RSLT_NO = clsMessages.msgDS.numDS_Success();
             loFormData.RSLT_MSG = clsMessages.msgDS.msgDS_Success();
 
-                modHCISRes.HCISResDS loDS = new modHCISRes.HCISResDS(psRUID);
+            using (modHCISRes.HCISResDS loDS = new modHCISRes.HCISResDS(psRUID))
+            {
                 doFillFormDataWithHCISRes01(loFormData, loDS);
+                if (loDS.TBLData.Length == 0)
+                {
+                    loFormData.IS_VALID = clsGeneral.FlagInfo.getFlagNotValid();
+                    loFormData.RSLT_NO = clsMessages.msgDS.numDS_NotFound();
+                    loFormData.RSLT_MSG = clsMessages.msgDS.msgDS_NotFound();
+                }
+            }
             return loFormData;
         }
         [WebMethod(EnableSession = true)]
         public modHCISRes.HCISResSearchDS.RECData[] doSearchData(String psKeyword)
         {
-            return new modHCISRes.HCISResSearchDS(psKeyword).TBLData;
+            using (modHCISRes.HCISResSearchDS loDS = new modHCISRes.HCISResSearchDS(psKeyword))
+            {
+                return loDS.TBLData;
+            }
         }
         private void doFillFormDataWithHCISRes01(recFormDataInfo poFormData, modHCISRes.HCISResDS poDS)
         {

@@ -49,8 +49,8 @@ namespace APPBASE.Tests
 
             var loFound = new modHCISRes.HCISResSearchDS(lsName.Substring(2).ToLower());
             Assert.Contains(loFound.TBLData, r => r.RUID == lsRUID);
-            Assert.Equal("Y", new modHCISRes.HCISResCRUD().IsCRUDExistByID(lsRUID));
-            Assert.Equal("N", new modHCISRes.HCISResCRUD().IsCRUDExistByID("RUID-none"));
+            Assert.Equal("Y", loNew.IsCRUDExistByID(lsRUID));
+            Assert.Equal("N", loNew.IsCRUDExistByID("RUID-none"));
 
             loNew.TBLData[0].NOTES = "changed";
             loNew.doCRUDUpd();

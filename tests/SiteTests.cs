@@ -129,6 +129,12 @@ namespace APPBASE.Tests
             var loDeleted = Contact("doDeleteData", new { voFormData = loLoaded });
             Assert.Equal("The record was deleted.", loDeleted["RSLT_MSG"]);
             Assert.Empty(Search(lsName));
+
+            var loGone = Contact("doPopDataByRUID", new { psRUID = lsRUID });
+            Assert.Equal("N", loGone["IS_VALID"]);
+            Assert.Equal("No record was found.", loGone["RSLT_MSG"]);
+            Assert.Equal("N", Contact("doUpdateData", new { voFormData = loLoaded })["IS_VALID"]);
+            Assert.Equal("N", Contact("doDeleteData", new { voFormData = loLoaded })["IS_VALID"]);
         }
     }
 }

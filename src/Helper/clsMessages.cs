@@ -33,6 +33,12 @@ namespace APPBASE.Helper {
             public static string msgDS_Success() {
                 return "The record was loaded.";
             }
+            public static string numDS_NotFound() {
+                return "2002";
+            }
+            public static string msgDS_NotFound() {
+                return "No record was found.";
+            }
         }
 
         public class msgInformation {

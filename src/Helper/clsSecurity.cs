@@ -18,13 +18,13 @@ namespace APPBASE.Helper {
             HttpContext.Current.Response.Redirect(RedirectPath);
         }
         /// <summary>
-        /// Redirects only when "AppUsrID" is empty, the same test the login guards use; a logged-in
-        /// user stays on the current page.
+        /// Redirects only when "AppUsrID" is set, so a logged-in user goes on to the main page and
+        /// an anonymous one stays on the current page.
         /// </summary>
         public static void gotoMain() {
             // Session["AppUsrID"] must already be set, at least to "" by resetSessions, or
             // ToString throws on null.
-            if (HttpContext.Current.Session["AppUsrID"].ToString() == "") {
+            if (HttpContext.Current.Session["AppUsrID"].ToString() != "") {
                 string VirtualPath = "~/frmMain.aspx";
                 string RedirectPath = "";
                 RedirectPath = VirtualPathUtility.ToAbsolute(VirtualPath);

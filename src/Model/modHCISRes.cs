@@ -13,12 +13,13 @@ namespace APPBASE.Model
     /// <summary>
     /// Data access for the resource register, split into nested classes: HCISResCRUD writes records
     /// through stored procedures, HCISResDS loads records by RUID, and HCISResSearchDS loads
-    /// records by keyword. Each class opens its own connection when it is constructed.
+    /// records by keyword. Each class opens its own connection when it is constructed and closes it
+    /// in Dispose.
     /// </summary>
     public class modHCISRes
     {
         /* Resource Unit Start */
-        public class HCISResCRUD
+        public class HCISResCRUD : IDisposable
         {
             private modDBUSE MyDBUse;
             private clsDBMSSQL MyConnection;
@@ -89,7 +90,7 @@ namespace APPBASE.Model
 
             /// <summary>
             /// Copies the settings from modDBUSE onto the connection and opens it. Any failure is
-            /// caught and kept only in a local variable, so the constructor finishes with a closed
+            /// caught and written to the log, so the constructor finishes with a closed
             /// or unusable connection and no error is raised to the caller.
             /// </summary>
             private static void doPrepareDatabaseConnection(ref modDBUSE poMyDBUse, ref clsDBMSSQL poMyConnection)
@@ -108,6 +109,7 @@ namespace APPBASE.Model
                 catch (Exception ex)
                 {
                     vsError = ex.Message;
+                    clsGeneral.ClientSystemInfo.SetLogEvent(ex.Message);
                 }
                 finally
                 {
@@ -135,7 +137,7 @@ namespace APPBASE.Model
             }
 
             /// <summary>
-            /// The connection is opened here and stays open for the life of the instance.
+            /// The connection is opened here and stays open until Dispose.
             /// </summary>
             public HCISResCRUD()
             {
@@ -148,6 +150,17 @@ namespace APPBASE.Model
             }
 
             /// <summary>
+            /// Closes the connection that the constructor opened.
+            /// </summary>
+            public void Dispose()
+            {
+                if (MyConnection.DBConn != null)
+                {
+                    MyConnection.DBConn.Close();
+                }
+            }
+
+            /// <summary>
             /// Sends every row in TBLData to the given stored procedure, one call per row, and
             /// writes each outcome back into IS_VALID, RSLT_NO and RSLT_MSG on that row. Nothing
             /// here wraps the calls in a transaction, so rows already processed stay saved if a
@@ -155,6 +168,7 @@ namespace APPBASE.Model
             /// </summary>
             public void doCRUDRun(string psSPName, string psCRUDMsgSuccess, string psActionType)
             {
+                int i = 0;
                 try
                 {
                     // The command type and procedure name are set once, outside the loop, because
@@ -162,7 +176,7 @@ namespace APPBASE.Model
                     MySqlCommand.CommandType = System.Data.CommandType.StoredProcedure;
                     MySqlCommand.CommandText = psSPName;
 
-                    for (int i = 0; i < TBLData.Length; i++)
+                    for (i = 0; i < TBLData.Length; i++)
                     {
                         // Every row is first marked as successful with the caller's success
                         // message. The procedure's outputs replace these values only on failure,
@@ -228,7 +242,7 @@ namespace APPBASE.Model
                         MySqlCommand.Parameters.Add("@psRESULT_MSG", SqlDbType.VarChar, 4000).Direction = ParameterDirection.Output;
 
                         // The connection must be the one opened in the constructor. If that open
-                        // failed, the error was swallowed there, so ExecuteNonQuery throws here
+                        // failed, the error was logged there, so ExecuteNonQuery throws here
                         // and the catch below records it.
                         MySqlCommand.Connection = MyConnection.DBConn;
                         MySqlCommand.ExecuteNonQuery();
@@ -249,11 +263,11 @@ namespace APPBASE.Model
                 }
                 catch (Exception ex)
                 {
-                    // An exception ends the whole loop and its outcome is always written to row 0,
-                    // whichever row actually failed. Rows before the failing one keep their
-                    // results, and rows after it keep whatever they held before the call.
-                    TBLData[0].IS_VALID = clsGeneral.FlagInfo.getFlagNotValid();
-                    TBLData[0].RSLT_MSG = ex.Message;
+                    // An exception ends the whole loop and its outcome is written to the row that
+                    // failed. Rows before the failing one keep their results, and rows after it
+                    // keep whatever they held before the call.
+                    TBLData[i].IS_VALID = clsGeneral.FlagInfo.getFlagNotValid();
+                    TBLData[i].RSLT_MSG = ex.Message;
                     clsGeneral.ClientSystemInfo.SetLogEvent(ex.Message);
                 }
                 finally
@@ -343,6 +357,10 @@ namespace APPBASE.Model
                     strSQL = strSQL + "RES_ID = @Param1";
 
                     MySqlCommand.Connection = MyConnection.DBConn;
+                    // The command may still hold a procedure call from doCRUDRun or an earlier
+                    // check, so its type and parameters are reset first.
+                    MySqlCommand.CommandType = System.Data.CommandType.Text;
+                    MySqlCommand.Parameters.Clear();
                     MySqlCommand.CommandText = strSQL;
                     MySqlCommand.Parameters.Add("@Param1", System.Data.SqlDbType.VarChar).Value = (object)psID;
 
@@ -361,12 +379,12 @@ namespace APPBASE.Model
                 finally
                 {
                 }
-                MySqlDatareader.Close();
+                if (MySqlDatareader != null) MySqlDatareader.Close();
                 return vbExist;
             }
         }
 
-        public class HCISResDS
+        public class HCISResDS : IDisposable
         {
             private modDBUSE MyDBUse;
             private clsDBMSSQL MyConnection;
@@ -451,6 +469,7 @@ namespace APPBASE.Model
                 catch (Exception ex)
                 {
                     vsError = ex.Message;
+                    clsGeneral.ClientSystemInfo.SetLogEvent(ex.Message);
                 }
                 finally
                 {
@@ -481,6 +500,17 @@ namespace APPBASE.Model
                 initObjects(ref MyDBUse, ref MyConnection, ref MySqlCommand, ref TBLData);
                 doPrepareDatabaseConnection(ref MyDBUse, ref MyConnection);
                 popDSByRUID(psKey);
+            }
+
+            /// <summary>
+            /// Closes the connection that the constructor opened.
+            /// </summary>
+            public void Dispose()
+            {
+                if (MyConnection.DBConn != null)
+                {
+                    MyConnection.DBConn.Close();
+                }
             }
 
             public string popDSByRUID(string psRUID)
@@ -570,6 +600,7 @@ namespace APPBASE.Model
                         if (MySqlDatareader["CP2_WEBSITE"] != DBNull.Value) TBLData[i].CP2_WEBSITE = (string)MySqlDatareader["CP2_WEBSITE"];
                         if (MySqlDatareader["NOTES"] != DBNull.Value) TBLData[i].NOTES = (string)MySqlDatareader["NOTES"];
                     }
+                    vbLoad = clsGeneral.FlagInfo.getFlagValid();
                 }
                 catch (Exception ex)
                 {
@@ -578,12 +609,12 @@ namespace APPBASE.Model
                 finally
                 {
                 }
-                MySqlDatareader.Close();
+                if (MySqlDatareader != null) MySqlDatareader.Close();
                 return vbLoad;
             }
         }
 
-        public class HCISResSearchDS
+        public class HCISResSearchDS : IDisposable
         {
             private modDBUSE MyDBUse;
             private clsDBMSSQL MyConnection;
@@ -668,6 +699,7 @@ namespace APPBASE.Model
                 catch (Exception ex)
                 {
                     vsError = ex.Message;
+                    clsGeneral.ClientSystemInfo.SetLogEvent(ex.Message);
                 }
                 finally
                 {
@@ -698,6 +730,17 @@ namespace APPBASE.Model
                 initObjects(ref MyDBUse, ref MyConnection, ref MySqlCommand, ref TBLData);
                 doPrepareDatabaseConnection(ref MyDBUse, ref MyConnection);
                 popDSByKeyword(psKey);
+            }
+
+            /// <summary>
+            /// Closes the connection that the constructor opened.
+            /// </summary>
+            public void Dispose()
+            {
+                if (MyConnection.DBConn != null)
+                {
+                    MyConnection.DBConn.Close();
+                }
             }
 
             public string popDSByKeyword(string psKeyword)
@@ -783,6 +826,7 @@ namespace APPBASE.Model
                         if (MySqlDatareader["CP2_WEBSITE"] != DBNull.Value) TBLData[i].CP2_WEBSITE = (string)MySqlDatareader["CP2_WEBSITE"];
                         if (MySqlDatareader["NOTES"] != DBNull.Value) TBLData[i].NOTES = (string)MySqlDatareader["NOTES"];
                     }
+                    vbLoad = clsGeneral.FlagInfo.getFlagValid();
                     // Here the reader is closed inside the try, so it stays open if reading a row
                     // throws partway through.
                     MySqlDatareader.Close();

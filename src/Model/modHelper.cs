@@ -11,7 +11,7 @@ namespace APPBASE.Model {
         /// always returned.
         /// </summary>
         public static string getRUID() {
-            string lsRUID = System.Guid.NewGuid().ToString();
+            string lsRUID = ("RUID-") + System.Guid.NewGuid().ToString();
             modDBUSE moDBUSE = new modDBUSE(1);
             clsDBMSSQL loDBMSSQL = new clsDBMSSQL();
             SqlCommand moCmd = new SqlCommand();
@@ -37,8 +37,8 @@ namespace APPBASE.Model {
 
                 if (moRead.Read()) {
                     if (moRead["RUID"] != System.DBNull.Value) {
-                        // Only a value read from the database gets the "RUID-" prefix; the local
-                        // Guid fallback has none.
+                        // A value read from the database gets the same "RUID-" prefix as the
+                        // local Guid fallback.
                         lsRUID = ("RUID-") + (moRead["RUID"].ToString());
                     }
                 }
